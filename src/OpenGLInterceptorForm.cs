@@ -1285,6 +1285,36 @@ namespace OpenGLInterceptor
         #endregion
 
         /// <summary>
+        /// Returns the FileVersion string of the named file in the program's folder, or
+        /// String.Empty when the file or its version resource is missing.
+        /// </summary>
+        private unsafe String getVersionOfModule(String moduleName)
+        {
+            String strFileName = Path.Combine(Application.StartupPath, moduleName);
+            int handle = 0;
+            int size = GetFileVersionInfoSize(strFileName, out handle);
+            if (size == 0)
+                return String.Empty;
+            byte[] buffer = new byte[size];
+            if (!GetFileVersionInfo(strFileName, handle, size, buffer))
+                return String.Empty;
+            String strVersion = null;
+            uint len = 0;
+            // The block stays pinned while the translation read from it is in use.
+            fixed (byte* pBlock = buffer)
+            {
+                short* pTranslation = null;
+                if (!VerQueryValue(buffer, @"\VarFileInfo\Translation", out pTranslation, out len))
+                    return String.Empty;
+                // The language and the code page, four hex digits each, name the string table.
+                String strSubBlock = String.Format(@"\StringFileInfo\{0:X4}{1:X4}\FileVersion", pTranslation[0], pTranslation[1]);
+                if (!VerQueryValue(buffer, strSubBlock, out strVersion, out len))
+                    return String.Empty;
+            }
+            return strVersion;
+        }
+
+        /// <summary>
         /// Windows Forms needs a single-threaded apartment for the clipboard and common dialogs
         /// used here.
         /// </summary>
