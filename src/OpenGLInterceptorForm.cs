@@ -946,6 +946,7 @@ namespace OpenGLInterceptor
           this.m_transparency.Text = "Transparency";
           this.m_transparency.MouseHover += new System.EventHandler(this.m_transparency_MouseHover);
           this.m_transparency.CheckedChanged += new System.EventHandler(this.m_transparency_CheckedChanged);
+          this.m_transparency.KeyDown += new System.Windows.Forms.KeyEventHandler(this.m_transparency_KeyDown);
           // 
           // m_colors
           // 
@@ -960,6 +961,7 @@ namespace OpenGLInterceptor
           this.m_colors.Text = "Colors";
           this.m_colors.MouseHover += new System.EventHandler(this.m_colors_MouseHover);
           this.m_colors.CheckedChanged += new System.EventHandler(this.m_colors_CheckedChanged);
+          this.m_colors.KeyDown += new System.Windows.Forms.KeyEventHandler(this.m_colors_KeyDown);
           // 
           // m_faces
           // 
@@ -974,6 +976,7 @@ namespace OpenGLInterceptor
           this.m_faces.Text = "Faces";
           this.m_faces.MouseHover += new System.EventHandler(this.m_faces_MouseHover);
           this.m_faces.CheckedChanged += new System.EventHandler(this.m_faces_CheckedChanged);
+          this.m_faces.KeyDown += new System.Windows.Forms.KeyEventHandler(this.m_faces_KeyDown);
           // 
           // m_structure
           // 
@@ -988,6 +991,7 @@ namespace OpenGLInterceptor
           this.m_structure.Text = "Assembly Structure";
           this.m_structure.MouseHover += new System.EventHandler(this.m_structure_MouseHover);
           this.m_structure.CheckedChanged += new System.EventHandler(this.m_structure_CheckedChanged);
+          this.m_structure.KeyDown += new System.Windows.Forms.KeyEventHandler(this.m_structure_KeyDown);
           // 
           // m_textures
           // 
@@ -1002,6 +1006,7 @@ namespace OpenGLInterceptor
           this.m_textures.Text = "Textures";
           this.m_textures.MouseHover += new System.EventHandler(this.m_textures_MouseHover);
           this.m_textures.CheckedChanged += new System.EventHandler(this.m_textures_CheckedChanged);
+          this.m_textures.KeyDown += new System.Windows.Forms.KeyEventHandler(this.m_textures_KeyDown);
           // 
           // m_edges
           // 
@@ -1016,6 +1021,7 @@ namespace OpenGLInterceptor
           this.m_edges.Text = "Edges";
           this.m_edges.MouseHover += new System.EventHandler(this.m_edges_MouseHover);
           this.m_edges.CheckedChanged += new System.EventHandler(this.m_edges_CheckedChanged);
+          this.m_edges.KeyDown += new System.Windows.Forms.KeyEventHandler(this.m_edges_KeyDown);
           // 
           // m_lighting
           // 
@@ -1030,6 +1036,7 @@ namespace OpenGLInterceptor
           this.m_lighting.Text = "Lighting";
           this.m_lighting.MouseHover += new System.EventHandler(this.m_lighting_MouseHover);
           this.m_lighting.CheckedChanged += new System.EventHandler(this.m_lighting_CheckedChanged);
+          this.m_lighting.KeyDown += new System.Windows.Forms.KeyEventHandler(this.m_lighting_KeyDown);
           // 
           // m_defaultView
           // 
@@ -1044,6 +1051,7 @@ namespace OpenGLInterceptor
           this.m_defaultView.Text = "DWF Writer view";
           this.m_defaultView.MouseHover += new System.EventHandler(this.m_defaultView_MouseHover);
           this.m_defaultView.CheckedChanged += new System.EventHandler(this.m_defaultView_CheckedChanged);
+          this.m_defaultView.KeyDown += new System.Windows.Forms.KeyEventHandler(this.m_defaultView_KeyDown);
           // 
           // m_multicapture
           // 
@@ -1058,6 +1066,7 @@ namespace OpenGLInterceptor
           this.m_multicapture.Text = "Multi-capture";
           this.m_multicapture.MouseHover += new System.EventHandler(this.m_multicapture_MouseHover);
           this.m_multicapture.CheckedChanged += new System.EventHandler(this.m_multicapture_CheckedChanged);
+          this.m_multicapture.KeyDown += new System.Windows.Forms.KeyEventHandler(this.m_multicapture_KeyDown);
           // 
           // m_optionsGroupBox
           // 
@@ -1290,7 +1299,8 @@ namespace OpenGLInterceptor
         /// </summary>
         private unsafe String getVersionOfModule(String moduleName)
         {
-            String strFileName = Path.Combine(Application.StartupPath, moduleName);
+            // The program's folder is the folder of this assembly, the one that holds the module.
+            String strFileName = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), moduleName);
             int handle = 0;
             int size = GetFileVersionInfoSize(strFileName, out handle);
             if (size == 0)
