@@ -354,24 +354,29 @@ public class FormTests
     [Fact]
     public void Shortcuts_WorkOnTheOptionBoxesAndTheList()
     {
-        var form = Ui.Open();
-        List(form).Text = "typed";
-        Press(form, "m_processSelectComboBox", Keys.A);
-        Assert.Equal("", List(form).Text);
-        Ui.Bind(form, new ProcessItem(Process.GetCurrentProcess().Id, "Stale entry"));
-        Press(form, "m_edges", Keys.F5);
-        Assert.Single(Items(form));
-        Press(form, "m_multicapture", Keys.Control | Keys.X);
-        Assert.True(form.IsDisposed);
+        using (var form = Ui.Open())
+        {
+            List(form).Text = "typed";
+            Press(form, "m_processSelectComboBox", Keys.A);
+            Assert.Equal("", List(form).Text);
+            Ui.Bind(form, new ProcessItem(Process.GetCurrentProcess().Id, "Stale entry"));
+            Press(form, "m_edges", Keys.F5);
+            Assert.Single(Items(form));
+            Press(form, "m_multicapture", Keys.Control | Keys.X);
+            Assert.True(form.IsDisposed);
+        }
     }
 
     [Fact]
     public void ExitButton_ClosesTheWindow_AndReleasesTheHotkey()
     {
-        var form = Ui.Open();
-        IntPtr handle = form.Handle;
-        Ui.Get<Button>(form, "m_exitButton").PerformClick();
-        Assert.True(form.IsDisposed);
+        IntPtr handle;
+        using (var form = Ui.Open())
+        {
+            handle = form.Handle;
+            Ui.Get<Button>(form, "m_exitButton").PerformClick();
+            Assert.True(form.IsDisposed);
+        }
         Assert.True((bool)Ui.Call(Window, "RegisterHotKey", handle, 5, 0, 0x2C));
         Ui.Call(Window, "UnregisterHotKey", handle, 5);
     }
