@@ -354,7 +354,8 @@ public class FormTests
     [Fact]
     public void Shortcuts_WorkOnTheOptionBoxesAndTheList()
     {
-        using (var form = Ui.Open())
+        var form = Ui.Open();
+        try
         {
             List(form).Text = "typed";
             Press(form, "m_processSelectComboBox", Keys.A);
@@ -365,17 +366,25 @@ public class FormTests
             Press(form, "m_multicapture", Keys.Control | Keys.X);
             Assert.True(form.IsDisposed);
         }
+        finally
+        {
+            Ui.Close(form);
+        }
     }
 
     [Fact]
     public void ExitButton_ClosesTheWindow_AndReleasesTheHotkey()
     {
-        IntPtr handle;
-        using (var form = Ui.Open())
+        var form = Ui.Open();
+        IntPtr handle = form.Handle;
+        try
         {
-            handle = form.Handle;
             Ui.Get<Button>(form, "m_exitButton").PerformClick();
             Assert.True(form.IsDisposed);
+        }
+        finally
+        {
+            Ui.Close(form);
         }
         Assert.True((bool)Ui.Call(Window, "RegisterHotKey", handle, 5, 0, 0x2C));
         Ui.Call(Window, "UnregisterHotKey", handle, 5);

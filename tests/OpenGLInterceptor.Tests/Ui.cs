@@ -27,6 +27,13 @@ static class Ui
         return form;
     }
 
+    /// <summary>Closes a window that a test expected to close itself; the form's Dispose runs once only.</summary>
+    public static void Close(Form form)
+    {
+        if (!form.IsDisposed)
+            form.Dispose();
+    }
+
     public static string Text(string id) => Strings.GetString(id);
 
     public static T Get<T>(object owner, string name) => (T)Field(owner, name).GetValue(owner is Type ? null : owner);
