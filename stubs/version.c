@@ -69,29 +69,38 @@ static int find_version(const unsigned char *pe, long size, long *offset, unsign
     return *offset >= 0 && *offset + *length <= size;
 }
 
+/* Reads the file and finds its version resource; NULL when either is missing. */
+static unsigned char *load_version(const char *file, long *offset, unsigned *length)
+{
+    long size;
+    unsigned char *pe = read_file(file, &size);
+    if (pe && !find_version(pe, size, offset, length)) {
+        free(pe);
+        pe = NULL;
+    }
+    return pe;
+}
+
 int GetFileVersionInfoSize(const char *file, int *handle)
 {
-    long size, offset;
-    unsigned length = 0;
-    unsigned char *pe = read_file(file, &size);
+    long offset;
+    unsigned length;
+    unsigned char *pe = load_version(file, &offset, &length);
     *handle = 0;
     if (!pe) return 0;
-    if (!find_version(pe, size, &offset, &length)) length = 0;
     free(pe);
     return length;
 }
 
 int GetFileVersionInfo(const char *file, int handle, int size, unsigned char *buffer)
 {
-    long fsize, offset;
+    long offset;
     unsigned length;
-    unsigned char *pe = read_file(file, &fsize);
-    int ok;
+    unsigned char *pe = load_version(file, &offset, &length);
     if (!pe) return 0;
-    ok = find_version(pe, fsize, &offset, &length);
-    if (ok) memcpy(buffer, pe + offset, length < (unsigned)size ? length : (unsigned)size);
+    memcpy(buffer, pe + offset, length < (unsigned)size ? length : (unsigned)size);
     free(pe);
-    return ok;
+    return 1;
 }
 
 /* Compares a block's UTF-16 key with a narrow name, ignoring case. */
