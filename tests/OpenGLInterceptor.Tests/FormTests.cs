@@ -276,20 +276,45 @@ public class FormTests
     }
 
     [Fact]
-    public void RequestFile_CarriesThePathTheTargetAndTheChosenOptions()
+    public void Ok_ForAListedApplication_NeedsEdgesOrFaces_AsksAboutOpenGL_ThenWritesTheRequest()
     {
         using (var form = Ui.Open())
         {
-            PathBox(form).Text = "/tmp/request.dwf";
-            Ui.Get<CheckBox>(form, "m_textures").Checked = false;
-            Ui.Get<CheckBox>(form, "m_lighting").Checked = false;
-            var me = Process.GetCurrentProcess();
-            Assert.Equal("successful", Ui.Call(form, "WriteAllGainedInfo", me));
+            // Mono titles every process "null", so an entry of that name passes the title check.
+            int me = Process.GetCurrentProcess().Id;
+            Ui.Bind(form, new ProcessItem(me, "null"));
+            string path = NewPath("request.dwf");
+            PathBox(form).Text = path;
+            NewPath("InfoCaptured.xml");
+            foreach (var name in new[] { "m_edges", "m_faces", "m_textures", "m_lighting" })
+                Ui.Get<CheckBox>(form, name).Checked = false;
+            List(form).SelectedValue = me;
+            var seen = Ui.Answer();
+            Publish(form);
+            Assert.Empty(seen);
+            Assert.EndsWith(Ui.Text("IDS_NOTHING_TO_CATCH"), Status(form).Text);
+
+            Ui.Get<CheckBox>(form, "m_edges").Checked = true;
+            Ui.Get<CheckBox>(form, "m_faces").Checked = true;
+            seen = Ui.Answer(Ui.Click("No"));
+            Publish(form);
+            Assert.Equal(new[] { "Question" }, seen);
+            Assert.Equal(-1, List(form).SelectedValue);
+            Assert.True(List(form).Enabled);
+            Assert.False(File.Exists(Temp + "InfoCaptured.xml"));
+
+            List(form).SelectedValue = me;
+            seen = Ui.Answer(Ui.Click("Yes"));
+            Publish(form);
+            Assert.Equal(new[] { "Question" }, seen);
+            Assert.Equal(Ui.Text("IDS_DWF_WAITING"), Status(form).Text);
+            var controls = new[] { "m_processSelectComboBox", "m_filePathTextBox", "m_browseFolderButton", "m_publishButton", "m_refreshButton", "tabControl1" };
+            Assert.All(controls, name => Assert.False(Ui.Get<Control>(form, name).Enabled));
             var request = new XmlDocument();
             request.Load(Temp + "InfoCaptured.xml");
             Func<string, string> read = xpath => string.Join(" ", request.SelectNodes(xpath).Cast<XmlNode>().Select(n => n.InnerText == "" ? n.Name : n.InnerText));
-            Assert.Equal("/tmp/request.dwf", read("OGLI/PATH"));
-            Assert.Equal(me.Id.ToString(), read("OGLI/PROCESSID"));
+            Assert.Equal(path, read("OGLI/PATH"));
+            Assert.Equal(me.ToString(), read("OGLI/PROCESSID"));
             Assert.Equal(((int)form.Handle).ToString(), read("OGLI/UIHWND"));
             Assert.Equal("Edge Face Structure Color Transparency", read("OGLI/Options/Capture/*"));
             Assert.Equal("DefaultView MultiCapture", read("OGLI/Options/Enable/*"));
@@ -344,7 +369,7 @@ public class FormTests
             PathBox(form).Text = NewPath("printed.dwf");
             Ui.Call(Window, "SetActiveWindow", target.Handle);
             Process.Start("xdotool", "key Print").WaitForExit();
-            // Mono gives no process a window title, so the publish ends by calling the target gone.
+            // Mono titles every process "null", not as this entry, so the publish ends by calling the target gone.
             Assert.True(Ui.Until(() => Status(form).Text.EndsWith(Ui.Text("IDS_APPLICATION_HAS_EXITED"))));
             Assert.Equal(me, List(form).SelectedValue);
             Assert.True(Ui.Get<bool>(form, "m_bCanUsePrtSc"));
