@@ -285,7 +285,7 @@ public class FormTests
             Ui.Bind(form, new ProcessItem(me, "null"));
             string path = NewPath("request.dwf");
             PathBox(form).Text = path;
-            NewPath("InfoCaptured.xml");
+            File.Delete(Temp + "InfoCaptured.xml");
             foreach (var name in new[] { "m_edges", "m_faces", "m_textures", "m_lighting" })
                 Ui.Get<CheckBox>(form, name).Checked = false;
             List(form).SelectedValue = me;
