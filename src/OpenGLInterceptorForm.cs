@@ -189,6 +189,10 @@ namespace OpenGLInterceptor
             int iFillWidth = 0;
             int iPreWidth = 0;
 
+            // While m_bNowRefresh is true, SelectedIndexChanged skips its OpenGL check, so
+            // clearing and re-binding the list does not show status messages for entries picked
+            // only by the refresh.
+            m_bNowRefresh = true;
             ((ListControl)m_processSelectComboBox).SelectedValue = iSelectedProcess;
             //Clear items in combobox
             m_processItemList.Clear();
@@ -271,10 +275,6 @@ namespace OpenGLInterceptor
                   iFillWidth = iPreWidth;
 
             }
-            // While m_bNowRefresh is true, SelectedIndexChanged skips its OpenGL check, so
-            // re-binding the list does not show status messages for entries picked only by the
-            // binding.
-            m_bNowRefresh = true;
             //Set the data source for combo box
             ((ListControl)m_processSelectComboBox).DataSource = m_processItemList;
             ((ListControl)m_processSelectComboBox).DisplayMember = COMBO_DISPLAY;
@@ -413,8 +413,9 @@ namespace OpenGLInterceptor
             //the DWF Writer will try to detect if this window is OpenGL window.
             if (iCanStart != 1)
             {
-                // Here 1 means the process loads opengl32.dll, -1 means it does not, and 0 means
-                // the process is gone. This relies on SelectedValue holding an int.
+                // Here 1 means the process loads opengl32.dll, -1 means it does not or its modules
+                // cannot be read, and 0 means the process is gone. This relies on SelectedValue
+                // holding an int.
                 iCanStart = comfirmSelectedProcess((int)m_processSelectComboBox.SelectedValue);
             }
             //Only the status 1 or -1 leads to the capture of the 3D graphics.
@@ -1473,8 +1474,9 @@ namespace OpenGLInterceptor
             // is used as the full path.
             if (m_bEllipsis)
             {
-                // Removes "\" plus the file name from the end, leaving the displayed folder part.
-                strTempPath = m_filePathTextBox.Text.Remove(m_filePathTextBox.Text.Length - strFileTitle.Length - 1, strFileTitle.Length + 1);
+                // Removes "\" plus the file name from the end, leaving the displayed folder part; a
+                // bare file name leaves nothing.
+                strTempPath = m_filePathTextBox.Text.Remove(Math.Max(0, m_filePathTextBox.Text.Length - strFileTitle.Length - 1));
                 if (Path.GetFileName(strTempPath).CompareTo("...") == 0)
                 {
                     strFilePath = m_filePathWithoutFileName + strFileTitle;
@@ -1797,10 +1799,15 @@ namespace OpenGLInterceptor
                 //Check if DWF Viewer installed
                 RegistryKey subSoftware = Registry.LocalMachine.OpenSubKey("Software");
                 RegistryKey subAutodesk = subSoftware.OpenSubKey("Autodesk");
+                subSoftware.Close();
                 if (subAutodesk != null)
                 {
                     RegistryKey subDWFViewer = subAutodesk.OpenSubKey("DWF Viewer");
                     RegistryKey subDWFComposer = subAutodesk.OpenSubKey("DWF Composer");
+                    // Only whether the keys exist is used below, so they are closed at once.
+                    subAutodesk.Close();
+                    subDWFViewer?.Close();
+                    subDWFComposer?.Close();
                     // The no-viewer note is considered only when neither viewer key exists. A
                     // missing settings file counts as "show the note".
                     if (subDWFViewer == null && subDWFComposer == null)
@@ -2267,7 +2274,17 @@ namespace OpenGLInterceptor
 
             if (processHandle != null)
             {
-                ProcessModuleCollection theModules = processHandle.Modules;
+                ProcessModuleCollection theModules;
+                try
+                {
+                    theModules = processHandle.Modules;
+                }
+                catch
+                {
+                    // The modules of an elevated or 64-bit process cannot be read, so it is not
+                    // confirmed as an OpenGL application.
+                    return -1;
+                }
 
                 for (int i = 0; i < theModules.Count; i++)
                 {

@@ -99,12 +99,15 @@ public class FormTests
         using (var form = Ui.Open())
         {
             Ui.Bind(form, new ProcessItem(Process.GetCurrentProcess().Id, "Stale entry"));
+            List(form).SelectedValue = Process.GetCurrentProcess().Id;
             List(form).DropDownWidth = 1;
             Ui.Get<Button>(form, "m_refreshButton").PerformClick();
             // Mono reports no main window for any process, so the prompt stays alone.
             Assert.Equal(new[] { -1 }, Items(form).Cast<ProcessItem>().Select(i => i.ID));
             Assert.Equal(-1, List(form).SelectedValue);
             Assert.True(List(form).DropDownWidth > 20);
+            // The refresh leaves the status as it was, the warning for the entry picked before.
+            Assert.EndsWith(Ui.Text("IDS_INVALID_OPENGL_TEXT"), Status(form).Text);
         }
     }
 
@@ -150,6 +153,10 @@ public class FormTests
             Assert.StartsWith("C:\\folder\\", shown);
             Assert.EndsWith("\\...\\model.dwf", shown);
             Assert.True(shown.Length < wide.Length / 2);
+            // Editing a shortened path down to a bare file name leaves no folder: the path is invalid.
+            PathBox(form).Text = shown;
+            PathBox(form).Text = "model.dwf";
+            Assert.Equal(Color.Red, PathBox(form).ForeColor);
             Assert.Equal("/tmp/model.dwf", Ui.Call(form, "PathToShow", 490, "/tmp/model.dwf"));
         }
     }
