@@ -156,10 +156,10 @@ namespace OpenGLInterceptor
            iSuccessfulIcon = new Bitmap("Success_Icon_16x16.bmp");
          
           //+++ Registrate message
-          WM_STARTEDPROCESSING = (int)RegisterWindowMessage(MSG_STARTED_PROCESSING);
+          WM_STARTEDPROCESSING = RegisterWindowMessage(MSG_STARTED_PROCESSING);
           // Both sides must register the same strings to get the same message numbers. The numbers
           // differ between sessions, so they are stored per instance.
-          WM_FINISHEDPROCESSING = (int)RegisterWindowMessage(MSG_FINISHED_PROCESSING);
+          WM_FINISHEDPROCESSING = RegisterWindowMessage(MSG_FINISHED_PROCESSING);
 
           string strAssemblyName = System.Reflection.Assembly.GetExecutingAssembly().FullName;
           string strResourceAssembly = strAssemblyName.Substring(0,strAssemblyName.IndexOf(","));
@@ -193,12 +193,12 @@ namespace OpenGLInterceptor
             // clearing and re-binding the list does not show status messages for entries picked
             // only by the refresh.
             m_bNowRefresh = true;
-            ((ListControl)m_processSelectComboBox).SelectedValue = iSelectedProcess;
+            m_processSelectComboBox.SelectedValue = iSelectedProcess;
             //Clear items in combobox
             m_processItemList.Clear();
-          ((ListControl)m_processSelectComboBox).DisplayMember = String.Empty;
-          ((ListControl)m_processSelectComboBox).ValueMember = String.Empty;
-          ((ListControl)m_processSelectComboBox).DataSource = null;//This is pretty necessary!!!
+          m_processSelectComboBox.DisplayMember = String.Empty;
+          m_processSelectComboBox.ValueMember = String.Empty;
+          m_processSelectComboBox.DataSource = null;//This is pretty necessary!!!
 
             //Include the process selection proccess list item
             ProcessItem processListItem = new ProcessItem(DEFAULT_LISTBOX_ENTRY_VAL, m_resourceManager.GetString("IDS_DEFAULT_LISTBOX_ENTRY"));
@@ -276,10 +276,10 @@ namespace OpenGLInterceptor
 
             }
             //Set the data source for combo box
-            ((ListControl)m_processSelectComboBox).DataSource = m_processItemList;
-            ((ListControl)m_processSelectComboBox).DisplayMember = COMBO_DISPLAY;
-            ((ListControl)m_processSelectComboBox).ValueMember = COMBO_VALUE;
-            ((ListControl)m_processSelectComboBox).SelectedValue = iSelectedProcess;
+            m_processSelectComboBox.DataSource = m_processItemList;
+            m_processSelectComboBox.DisplayMember = COMBO_DISPLAY;
+            m_processSelectComboBox.ValueMember = COMBO_VALUE;
+            m_processSelectComboBox.SelectedValue = iSelectedProcess;
             // The drop-down is widened to the widest measured title plus a 20-pixel margin; for
             // example, a widest title of 310 pixels gives 330. A width of zero leaves the current
             // setting unchanged.
@@ -295,9 +295,9 @@ namespace OpenGLInterceptor
         {
           //Should something wrong happen, just clear all data.
           m_processItemList.Clear();
-          ((ListControl)m_processSelectComboBox).DisplayMember = String.Empty;
-          ((ListControl)m_processSelectComboBox).ValueMember = String.Empty;
-          ((ListControl)m_processSelectComboBox).DataSource = null;//This is pretty necessary!!!
+          m_processSelectComboBox.DisplayMember = String.Empty;
+          m_processSelectComboBox.ValueMember = String.Empty;
+          m_processSelectComboBox.DataSource = null;//This is pretty necessary!!!
 
         }
      }
@@ -389,7 +389,7 @@ namespace OpenGLInterceptor
                           //DWF Writer will select it automatically.
                             else
                             {
-                                ((ListControl)m_processSelectComboBox).SelectedValue = processItem.ID;
+                                m_processSelectComboBox.SelectedValue = processItem.ID;
                                 break;
                             }
                         }
@@ -440,9 +440,9 @@ namespace OpenGLInterceptor
         {
             //Should something wrong happen, just clear the combo box and inform the current status of the Viewer.
             m_processItemList.Clear();
-            ((ListControl)m_processSelectComboBox).DisplayMember = String.Empty;
-            ((ListControl)m_processSelectComboBox).ValueMember = String.Empty;
-            ((ListControl)m_processSelectComboBox).DataSource = null;//This is pretty necessary!!!
+            m_processSelectComboBox.DisplayMember = String.Empty;
+            m_processSelectComboBox.ValueMember = String.Empty;
+            m_processSelectComboBox.DataSource = null;//This is pretty necessary!!!
             m_bCanUsePrtSc = true;
         }
     }
@@ -699,9 +699,9 @@ namespace OpenGLInterceptor
           catch
           {
               m_processItemList.Clear();
-              ((ListControl)m_processSelectComboBox).DisplayMember = String.Empty;
-              ((ListControl)m_processSelectComboBox).ValueMember = String.Empty;
-              ((ListControl)m_processSelectComboBox).DataSource = null;//This is pretty necessary!!!
+              m_processSelectComboBox.DisplayMember = String.Empty;
+              m_processSelectComboBox.ValueMember = String.Empty;
+              m_processSelectComboBox.DataSource = null;//This is pretty necessary!!!
           }
       }
 
@@ -1788,7 +1788,7 @@ namespace OpenGLInterceptor
                 // An empty or one-character selection is treated as no selection.
                 if (m_processSelectComboBox.Text.Length <= 1)
                 {
-                    ((ListControl)m_processSelectComboBox).SelectedValue = DEFAULT_LISTBOX_ENTRY_VAL;
+                    m_processSelectComboBox.SelectedValue = DEFAULT_LISTBOX_ENTRY_VAL;
                     this.m_processSelectComboBox.Focus();
 
                     m_bCanUsePrtSc = true;
@@ -2170,7 +2170,7 @@ namespace OpenGLInterceptor
                                 m_iCanStart = 1;
                             else
                             {
-                                ((ListControl)m_processSelectComboBox).SelectedValue = DEFAULT_LISTBOX_ENTRY_VAL;
+                                m_processSelectComboBox.SelectedValue = DEFAULT_LISTBOX_ENTRY_VAL;
                                 this.m_processSelectComboBox.Focus();
 
                                 m_bCanUsePrtSc = true;
@@ -2200,7 +2200,7 @@ namespace OpenGLInterceptor
                             m_publishButton.Enabled = true;
                             m_refreshButton.Enabled = true;
 
-                            ((ListControl)m_processSelectComboBox).SelectedValue = DEFAULT_LISTBOX_ENTRY_VAL;
+                            m_processSelectComboBox.SelectedValue = DEFAULT_LISTBOX_ENTRY_VAL;
                             this.m_processSelectComboBox.Focus();
                             m_bCanUsePrtSc = true;
                             return;
