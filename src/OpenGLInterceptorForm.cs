@@ -530,8 +530,7 @@ namespace OpenGLInterceptor
                 Clipboard.SetDataObject(iWarningIcon);
                 m_infoBox.Paste();
                 Clipboard.SetDataObject(" ");
-                int i = 0;
-                i = m_infoBox.Text.Length;
+                int i = m_infoBox.Text.Length;
 
                 m_infoBox.AppendText(m_resourceManager.GetString("IDS_WARNING_INCOMPLETE_TEXT"));
                 // Bolds the first eight characters of the warning text; this relies on the
@@ -618,8 +617,7 @@ namespace OpenGLInterceptor
          // The flag is cleared before the capture starts so that repeated Print Screen presses are
          // ignored until the finish message, or an early exit, sets it back to true.
          m_bCanUsePrtSc = false;
-         IntPtr pvid = m.WParam;
-         int id = pvid.ToInt32();
+         int id = m.WParam.ToInt32();
 
          switch (id)
          {
@@ -2387,11 +2385,9 @@ namespace OpenGLInterceptor
          */
         private void OpenGLInterceptorForm_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
-            SizeF stringSize;
-            stringSize = new SizeF();
             // Measures m_stringToMeasure with the path box font on every paint. The result is what
             // callers read after Refresh.
-            stringSize = e.Graphics.MeasureString(m_stringToMeasure, m_filePathTextBox.Font);     
+            SizeF stringSize = e.Graphics.MeasureString(m_stringToMeasure, m_filePathTextBox.Font);
             m_fPixelWidthOfString = stringSize.Width;
         }
 
