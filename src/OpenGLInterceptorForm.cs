@@ -419,7 +419,7 @@ namespace OpenGLInterceptor
                 iCanStart = comfirmSelectedProcess((int)m_processSelectComboBox.SelectedValue);
             }
             //Only the status 1 or -1 leads to the capture of the 3D graphics.
-            if ((iCanStart != 1) && (iCanStart != DEFAULT_LISTBOX_ENTRY_VAL))
+            if ((iCanStart != 1) && (iCanStart != -1))
             {
 
                 m_bCanUsePrtSc = true;
@@ -2088,7 +2088,7 @@ namespace OpenGLInterceptor
                         int iProcessId = (int)m_processSelectComboBox.SelectedValue;
                         Process processHandle = null;
                         // ID -1 is the prompt entry, not a process.
-                        if (iProcessId == -1) //if select the first item (the help message)
+                        if (iProcessId == DEFAULT_LISTBOX_ENTRY_VAL) //if select the first item (the help message)
                         {
                             //show the status page of the noting app selected.
                             ShowHowToSelectApplicationfromDropdownList();
@@ -2244,7 +2244,7 @@ namespace OpenGLInterceptor
                 //Populate combobox list
                 RefreshProcessList(DEFAULT_LISTBOX_ENTRY_VAL);
                 // This relies on the first refresh leaving the prompt entry (-1) selected.
-                if ((int)m_processSelectComboBox.SelectedValue == -1)
+                if ((int)m_processSelectComboBox.SelectedValue == DEFAULT_LISTBOX_ENTRY_VAL)
                 {
                     ShowHowToSelectApplicationfromDropdownList();
                 }
@@ -2322,7 +2322,7 @@ namespace OpenGLInterceptor
                 // The result is stored so the publish handler can ask about non-OpenGL targets.
                 m_iCanStart = comfirmSelectedProcess((int)m_processSelectComboBox.SelectedValue);
 
-                if ((int)m_processSelectComboBox.SelectedValue == -1 || m_iCanStart == 0)
+                if ((int)m_processSelectComboBox.SelectedValue == DEFAULT_LISTBOX_ENTRY_VAL || m_iCanStart == 0)
                 {
                   ShowHowToSelectApplicationfromDropdownList();
                 }
