@@ -337,7 +337,7 @@ namespace OpenGLInterceptor
             // uses a list rebuilt after the first pass fails.
             int circleTime = 0;
             bool incomplete = true;
-            bool bFlag = false;
+            bool bListRefreshed = false;
 
             //Check for specific window. if not found, refresh combo box and try again.
             while (incomplete && circleTime < 2)
@@ -398,13 +398,13 @@ namespace OpenGLInterceptor
 
 
                 //If the window is not in the combo box, refresh the box and try again.
-                if (incomplete && !bFlag) //Bring the captured window back to the front.
+                if (incomplete && !bListRefreshed) //Bring the captured window back to the front.
                 {
 
                     SetActiveWindow(topWindow);
                     ShowWindow(topWindow, 8);
                     RefreshProcessList(DEFAULT_LISTBOX_ENTRY_VAL);
-                    bFlag = true;
+                    bListRefreshed = true;
                 }
                 circleTime++;
             }
@@ -416,7 +416,7 @@ namespace OpenGLInterceptor
                 // Here 1 means the process loads opengl32.dll, -1 means it does not or its modules
                 // cannot be read, and 0 means the process is gone. This relies on SelectedValue
                 // holding an int.
-                iCanStart = comfirmSelectedProcess((int)m_processSelectComboBox.SelectedValue);
+                iCanStart = confirmSelectedProcess((int)m_processSelectComboBox.SelectedValue);
             }
             //Only the status 1 or -1 leads to the capture of the 3D graphics.
             if ((iCanStart != 1) && (iCanStart != -1))
@@ -505,7 +505,7 @@ namespace OpenGLInterceptor
         try
         {
             // An 80-space string; two of them are appended as a spacer line before the counts.
-            String bFlag = "                                                                                ";
+            String strSpacer = "                                                                                ";
 
             // define the path and file name of xml file
             String strINIFileName = Path.GetTempPath() + "ResultCaptured.xml";
@@ -541,7 +541,7 @@ namespace OpenGLInterceptor
             }
            
             //get and set the count of models
-            m_infoBox.AppendText(bFlag + bFlag + "\r\n");
+            m_infoBox.AppendText(strSpacer + strSpacer + "\r\n");
             String strCountModels = xmldoc.SelectSingleNode("OGLI/Results/Models").InnerText;
             strCountModels = "Models:" + strCountModels;
             m_infoBox.AppendText(strCountModels + "  ");
@@ -1954,11 +1954,11 @@ namespace OpenGLInterceptor
                     FilePath = String.Empty;
                     if (m_bFileValid == false || bWrongPathOrAlreadyExists == true)
                     {
-                        string strFilePathFuppose = String.Empty;
-                        m_bAllowToSave = SaveAs(ref strFilePathFuppose);
+                        string strChosenFilePath = String.Empty;
+                        m_bAllowToSave = SaveAs(ref strChosenFilePath);
                         if (m_bAllowToSave)
                         {
-                            m_filePathTextBox.Tag = strFilePathFuppose;
+                            m_filePathTextBox.Tag = strChosenFilePath;
                             // Assigning Text raises the text-changed handler, which validates the
                             // new path and may set m_bFileValid.
                             m_filePathTextBox.Text = PathToShow(m_filePathTextBox.Width, m_filePathTextBox.Tag.ToString());
@@ -2221,11 +2221,11 @@ namespace OpenGLInterceptor
         // Open the dialog to save the file, and convert it to the path to be shown in the surface.
         private void m_browseFolderButton_Click(object sender, System.EventArgs e)
         {
-            string strFilePathFuppose = String.Empty;
-            m_bAllowToSave = SaveAs(ref strFilePathFuppose);
+            string strChosenFilePath = String.Empty;
+            m_bAllowToSave = SaveAs(ref strChosenFilePath);
             if (m_bAllowToSave)
             {
-                m_filePathTextBox.Tag = strFilePathFuppose;
+                m_filePathTextBox.Tag = strChosenFilePath;
                 m_filePathTextBox.Text = PathToShow(m_filePathTextBox.Width, m_filePathTextBox.Tag.ToString());
             }
 
@@ -2255,7 +2255,7 @@ namespace OpenGLInterceptor
         /*
          * Confirm that the app in the combo box is a valid opengl app
          */
-        private int comfirmSelectedProcess(int iSelected)
+        private int confirmSelectedProcess(int iSelected)
         {
 
             Process processHandle = null;
@@ -2320,7 +2320,7 @@ namespace OpenGLInterceptor
             if (false == m_bNowRefresh)
             {
                 // The result is stored so the publish handler can ask about non-OpenGL targets.
-                m_iCanStart = comfirmSelectedProcess((int)m_processSelectComboBox.SelectedValue);
+                m_iCanStart = confirmSelectedProcess((int)m_processSelectComboBox.SelectedValue);
 
                 if ((int)m_processSelectComboBox.SelectedValue == DEFAULT_LISTBOX_ENTRY_VAL || m_iCanStart == 0)
                 {
