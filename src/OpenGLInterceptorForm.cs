@@ -1400,11 +1400,11 @@ namespace OpenGLInterceptor
 
             // For example, "model.dwf" has length 9. The loop checks indices 0 to 4, the part
             // before the last four characters.
-            int iLengthFileName = strFileTitle.Length; // 12
+            int iLengthFileName = strFileTitle.Length;
             int iLengthSpace = 0;
 
             // Section to check for Invalid Entries in the Title 
-            for (int i = 0; i < iLengthFileName - 4; i++) // 0~8
+            for (int i = 0; i < iLengthFileName - 4; i++)
                 {
                     switch (strFileTitle[i])
                     {
@@ -1453,7 +1453,7 @@ namespace OpenGLInterceptor
             }
             
             // Collect the last four characters as the extension
-            for(int i = 0; i < 4; i++) // 8~11
+            for(int i = 0; i < 4; i++)
             {
                 strWantedExtension += strFileTitle[iLengthFileName - 4 + i];
             }
